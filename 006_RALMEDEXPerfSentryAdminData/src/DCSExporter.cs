@@ -7,7 +7,6 @@ using System.Xml;
 using System.Xml.Serialization;
 using RALMEDEX.Common.DataCollectionSet;
 using RALMEDEX.Common.Utils;
-using RALMEDEX.Common.Object;
 
 
 namespace RALMEDEX.PerfSentry.Admin.Data
@@ -145,13 +144,13 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                             Alert.LegacySeverityType ls = (Alert.LegacySeverityType)alert.Severity;
                             switch (ls)
                             {
-                                case Alert.LegacySeverityType.Informational:
-                                    alert.Severity = Alert.SeverityType.Info;
+                                case Alert.LegacySeverityType.SevInfo:
+                                    alert.Severity = Alert.SeverityType.Information;
                                     break;
-                                case Alert.LegacySeverityType.Critical:
+                                case Alert.LegacySeverityType.SevError:
                                     alert.Severity = Alert.SeverityType.Error;
                                     break;
-                                case Alert.LegacySeverityType.Minor:
+                                case Alert.LegacySeverityType.SevWarning:
                                     alert.Severity = Alert.SeverityType.Warning;
                                     break;
                                 default:
@@ -178,7 +177,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                                     {
                                         recipient.NotifyAllErrors = true;
                                     }
-                                    if (recipient.AlertNotifications[i].AlertSeverities.Contains((Alert.SeverityType)Alert.LegacySeverityType.Informational))
+                                    if (recipient.AlertNotifications[i].AlertSeverities.Contains((Alert.SeverityType)Alert.LegacySeverityType.SevInfo))
                                     {
                                         recipient.NotifyAllInfo = true;
                                     }
@@ -193,7 +192,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                                     {
                                         recipient.NotifyAllErrors = true;
                                     }
-                                    if (recipient.AlertNotifications[i].AlertSeverities.Contains(Alert.SeverityType.Info))
+                                    if (recipient.AlertNotifications[i].AlertSeverities.Contains(Alert.SeverityType.Information))
                                     {
                                         recipient.NotifyAllInfo = true;
                                     }

@@ -38,8 +38,8 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     string parseditem = unparseeditem.Groups[1].Value.Trim();
                     if (parseditem.Length > 0)
                     {
-                        //find the position of the first colon.  Then find the quote
-                        int CurrentPosition = parseditem.IndexOf(':');
+                        //find the position of the colon between the quoted names (an object name may hold a colon).  Then find the quote
+                        int CurrentPosition = parseditem.IndexOf("\":\"") + 1;
 
                         int CountQuotes = 0;
                         int StartPosition = 0;
@@ -141,8 +141,8 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                         string parseditem = unparseeditem.Groups[1].Value.Trim();
                         if (parseditem.Length > 0)
                         {
-                            //find the position of the first period.  Then find the quote
-                            int CurrentPosition = parseditem.IndexOf('.');
+                            //find the position of the period after the quoted name (an object name may hold a period).  Then find the quote
+                            int CurrentPosition = parseditem.IndexOf("\".") + 1;
 
                             int CountQuotes = 0;
                             int StartPosition = 0;
@@ -192,8 +192,8 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     string parseditem = unparseeditem.Groups[1].Value.Trim();
                     if (parseditem.Length > 0)
                     {
-                        //find the position of the first colon.  Then find the quote
-                        int CurrentPosition = parseditem.IndexOf(':');
+                        //find the position of the colon between the quoted names (an object name may hold a colon).  Then find the quote
+                        int CurrentPosition = parseditem.IndexOf("\":\"") + 1;
 
                         int CountQuotes = 0;
                         int StartPosition = 0;

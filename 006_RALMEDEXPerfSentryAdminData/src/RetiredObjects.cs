@@ -1,6 +1,4 @@
 using System;
-using RALMEDEX.Common.Classes;
-using RALMEDEX.Common.Object;
 
 namespace RALMEDEX.PerfSentry.Admin.Data
 {
