@@ -46,8 +46,9 @@ namespace RALMEDEX.PerformanceSentryProxy
                 try
                 {
                     PipeAccessRule permission = new PipeAccessRule("Everyone", PipeAccessRights.ReadWrite, AccessControlType.Allow);
-                    PipeSecurity securityRules = new PipeSecurity();
-                    securityRules.AddAccessRule(permission);
+                    // Mono cannot apply a PipeSecurity to a pipe, so there the pipe opens without one.
+                    PipeSecurity securityRules = Type.GetType("Mono.Runtime") == null ? new PipeSecurity() : null;
+                    if (securityRules != null) securityRules.AddAccessRule(permission);
                     using (NamedPipeServerStream namedPipeServerStream = new NamedPipeServerStream("RALMEDEXCollectionServiceProxyPipe", PipeDirection.InOut, 1, PipeTransmissionMode.Byte, PipeOptions.None, 4096, 4096, securityRules))
                     {
                         Logger.LogLine("[CSP] Pipe created " + namedPipeServerStream.GetHashCode());

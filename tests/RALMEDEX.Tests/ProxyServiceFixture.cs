@@ -1,0 +1,128 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.ServiceModel;
+using System.Text;
+using System.Threading;
+using RALMEDEX.Common.DataCollectionSet;
+
+namespace RALMEDEX.Tests
+{
+    [ServiceContract(Name = "IDataCollectionSetMgmt")]
+    public interface IDataCollectionSetMgmt
+    {
+        [OperationContract]
+        DataCollectionSet GetActiveDataCollectionSet();
+
+        [OperationContract]
+        bool AssignDataCollectionSet(DataCollectionSet Set);
+    }
+
+    /// <summary>
+    /// Runs the proxy service under mono-service from a copy of its build with every setting on,
+    /// beside the event service stand-in, on the sample data of the README.
+    /// </summary>
+    public class ProxyServiceFixture : IDisposable
+    {
+        public readonly string Install = TestSupport.NewFolder();
+        public readonly string Data;
+        private readonly Process events;
+        private readonly StringBuilder eventOutput = new StringBuilder();
+
+        public ProxyServiceFixture()
+        {
+            Data = Path.Combine(Install, "data");
+            string bin = Path.GetDirectoryName(typeof(ProxyServiceFixture).Assembly.Location);
+            foreach (string pattern in new[] { "RALMEDEX.*.dll", "Mono.Data.Sqlite.dll", "PerformanceSentryProxy.exe" })
+            {
+                foreach (string file in Directory.GetFiles(bin, pattern))
+                {
+                    File.Copy(file, Path.Combine(Install, Path.GetFileName(file)));
+                }
+            }
+            string config = File.ReadAllText(Path.Combine(TestSupport.RepositoryRoot, "007_RALMEDEXPerformanceSentryProxy", "app.config"));
+            File.WriteAllText(Path.Combine(Install, "PerformanceSentryProxy.exe.config"), config.Replace("<value>False</value>", "<value>True</value>"));
+            MakeSampleData();
+
+            events = Start("mono", "\"" + Path.Combine(bin, "PerformanceSentryEventService.exe") + "\"");
+            events.OutputDataReceived += (s, e) => { lock (eventOutput) { eventOutput.AppendLine(e.Data); } };
+            events.BeginOutputReadLine();
+            Start("mono-service", "-d:\"" + Install + "\" -l:\"" + Path.Combine(Install, "lock") + "\" PerformanceSentryProxy.exe").WaitForExit();
+            for (int i = 0; i < 100 && !IsListening(); i++)
+            {
+                Thread.Sleep(200);
+            }
+        }
+
+        private bool IsListening()
+        {
+            try
+            {
+                return Channel<RALMEDEX.PerformanceSentryProxy.IPerformanceDataMgmt>(8731, "PerformanceDataManager").GetCollectionObjectNames() != null
+                    && Channel<RALMEDEX.PerformanceSentryProxy.IAlertManagement>(8733, "AlertManagementService").GetAlertTemplates() != null
+                    && eventOutput.ToString().Contains("listening");
+            }
+            catch (CommunicationException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Makes the sample data and activates its set again, as the README does.
+        /// </summary>
+        public void MakeSampleData()
+        {
+            Sample("data \"" + Install + "\" \"" + Data + "\"");
+        }
+
+        public void Sample(string arguments)
+        {
+            string script = Path.Combine(TestSupport.RepositoryRoot, "007_RALMEDEXPerformanceSentryProxy", "sample", "sample.py");
+            using (Process p = Start("python3", "\"" + script + "\" " + arguments))
+            {
+                p.WaitForExit();
+            }
+        }
+
+        public string EventOutput
+        {
+            get { lock (eventOutput) { return eventOutput.ToString(); } }
+        }
+
+        public static T Channel<T>(int port, string path)
+        {
+            BasicHttpBinding binding = new BasicHttpBinding { MaxReceivedMessageSize = 1 << 24 };
+            return new ChannelFactory<T>(binding, new EndpointAddress("http://localhost:" + port + "/" + path + "/")).CreateChannel();
+        }
+
+        private Process Start(string file, string arguments)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, arguments)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardInput = true,
+                WorkingDirectory = Install
+            };
+            info.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(info);
+        }
+
+        public void Dispose()
+        {
+            string lockFile = Path.Combine(Install, "lock");
+            if (File.Exists(lockFile))
+            {
+                // kill runs OnStop; the pipe thread, which OnStop leaves running, keeps the process.
+                Process proxy = Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim()));
+                Start("kill", proxy.Id.ToString()).WaitForExit();
+                if (!proxy.WaitForExit(5000))
+                {
+                    proxy.Kill();
+                }
+            }
+            events.Kill();
+        }
+    }
+}
