@@ -6,7 +6,7 @@ namespace CollectAll.RALMEDEX {
     public interface IPerformanceDataMgmt {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IPerformanceDataMgmt/GetPerformanceData", ReplyAction="http://tempuri.org/IPerformanceDataMgmt/GetPerformanceDataResponse")]
-        CollectAll.RALMEDEX.PerformanceData GetPerformanceData(CollectAll.RALMEDEX.PerformanceDataRequest Request);
+        global::RALMEDEX.Common.PerformanceData.PerformanceData GetPerformanceData(global::RALMEDEX.Common.PerformanceData.PerformanceDataRequest Request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IPerformanceDataMgmt/GetCounterNames", ReplyAction="http://tempuri.org/IPerformanceDataMgmt/GetCounterNamesResponse")]
         string[] GetCounterNames(string Object);

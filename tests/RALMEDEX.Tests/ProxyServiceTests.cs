@@ -14,7 +14,13 @@ namespace RALMEDEX.Tests
     /// <summary>
     /// Each job of the running proxy service, through real WCF calls.
     /// </summary>
-    public class ProxyServiceTests : IClassFixture<ProxyServiceFixture>
+    [CollectionDefinition("Proxy service")]
+    public class ProxyServiceCollection : ICollectionFixture<ProxyServiceFixture>
+    {
+    }
+
+    [Collection("Proxy service")]
+    public class ProxyServiceTests
     {
         private readonly ProxyServiceFixture service;
         private readonly IPerformanceDataMgmt data = ProxyServiceFixture.Channel<IPerformanceDataMgmt>(8731, "PerformanceDataManager");
