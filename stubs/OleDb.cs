@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.Text;
 using Mono.Data.Sqlite;
 
@@ -18,17 +19,12 @@ namespace System.Data.OleDb
 
         public OleDbConnection(string connectionString)
         {
-            string file = "";
-            foreach (string part in connectionString.Split(';'))
-            {
-                int equals = part.IndexOf('=');
-                if (equals > 0 && part.Substring(0, equals).Trim().Equals("Data Source", StringComparison.OrdinalIgnoreCase))
-                {
-                    file = part.Substring(equals + 1).Trim().Replace('\\', '/');
-                }
-            }
+            DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
+            parsed.ConnectionString = connectionString;
+            object file;
+            parsed.TryGetValue("Data Source", out file);
             SqliteConnectionStringBuilder builder = new SqliteConnectionStringBuilder();
-            builder.DataSource = file;
+            builder.DataSource = ((string)file ?? "").Replace('\\', '/');
             builder.FailIfMissing = true;
             Connection = new SqliteConnection(builder.ConnectionString);
         }

@@ -15,10 +15,9 @@ namespace RALMEDEX.Common.Utils
         /// </summary>
         public static string GetFormattedHelpText(string name)
         {
-            string help = "";
             if (string.IsNullOrEmpty(name))
             {
-                return help;
+                return "";
             }
             try
             {
@@ -46,7 +45,7 @@ namespace RALMEDEX.Common.Utils
             {
                 Logger.LogLine("ExplainText.GetFormattedHelpText " + name + " " + e.Message);
             }
-            return help;
+            return "";
         }
     }
 }

@@ -53,7 +53,8 @@ namespace RALMEDEX.Tests
             Assert.Contains(web.Filters, f => f.Name == "Process Include");
             Assert.Contains(web.Filters, f => f.Name == "Suppress Idle Process");
             Assert.Single(web.Filters, f => f.Name == "Process Working Set Threshold");
-            Assert.Equal("15,8:0,17:30", "15," + web.CollectionPeriodStartTimeHour + ":" + web.CollectionPeriodStartTimeMinute + "," + web.CollectionPeriodSuspendTimeHour + ":" + web.CollectionPeriodSuspendTimeMinute);
+            web.InvokeCollectionPeriod = true;
+            Assert.Equal("135,8:0,17:30", web.CollectionPeriod);
             Assert.Equal(new[] { "HKLM\\Software\\Web", "HKLM\\Software\\IIS" }, web.RegistryConfigurations.Select(r => r.Path).ToArray());
 
             Assert.Equal(new[] { "CPU Busy", "Low Memory" }, web.Alerts.Select(a => a.Name).ToArray());
