@@ -48,9 +48,9 @@ INSERT INTO DCSDefinition VALUES (1, 1, 1), (1, 1, 2), (1, 1, 3), (1, 1, 6), (1,
     (3, 1, 1), (3, 3, 1), (3, 4, 7);
 
 INSERT INTO FilterProperties VALUES (1, 'Process Busy Threshold'), (11, 'Process Working Set Threshold');
-INSERT INTO FilterItemProperties VALUES (2, 1, 1), (2, 11, 0), (3, 1, 1);
+INSERT INTO FilterItemProperties VALUES (2, 1, 1), (2, 11, 0), (3, 11, 1);
 INSERT INTO FilterExpression VALUES (2, 1, 1, '', '>', 'Number', '5', 1, 1),
-    (2, 11, 1, '', '>', 'Number', '50', 6, 1), (3, 1, 1, '', '>', 'Number', '10', 1, 1);
+    (2, 11, 1, '', '>', 'Number', '50', 6, 1), (3, 11, 1, '', '>', 'Number', '80', 6, 1);
 
 INSERT INTO ServerNames VALUES ('ADMIN01', '3.5', 1), ('WEB01', '3.5', 2), ('WEB02', '3.5', 2),
     ('SQL01', '3.5', 3);

@@ -498,6 +498,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
             // directory, and overwrites the file from the previous call.
             ds.WriteXml("FiltersSchema.log", XmlWriteMode.WriteSchema);
             int PreviousFilterId = -1;
+            DataCollectionSet PreviousDataCollectionSet = null;
 
             #region Filter Definition
 
@@ -528,10 +529,9 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                         continue;
                     }
 
-                    // PreviousFilterId is not reset when the set changes. Two sets next to each
-                    // other that carry the same FilterId would then share one Filter, so the
-                    // second set gets none of its own.
-                    if (PreviousFilterId != FilterId)
+                    // A new set starts a new Filter, even when it carries the same FilterId as
+                    // the last filter of the set before it.
+                    if (PreviousFilterId != FilterId || PreviousDataCollectionSet != theDataCollectionSet)
                     {
                         // Get the template or skip the row
                         AlertTemplate FilterTemplate = (AlertTemplate)FilterTemplatesById[FilterId];
@@ -571,6 +571,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                             Logger.LogLine("Added " + theExtraFilter.Name + " filter into dcs " + theDataCollectionSet.DataCollectionSetName);
                         }
                         PreviousFilterId = FilterId;
+                        PreviousDataCollectionSet = theDataCollectionSet;
                     }
                     // EachFilter expression contains a .Name that is the name of the counter, and
                     // a .Value for the value of the counter
@@ -817,18 +818,17 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                 Utils.FixupLegacyObjectName(ref CurrentObjectName);
 
                 // The query orders rows by set, object and counter, so a new PerformanceObject is
-                // made only when the trimmed object name changes from the last row. Rows that
+                // made when the set or the trimmed object name changes from the last row. Rows that
                 // repeat the same object and counter are folded into a single object and counter,
                 // which gives one entry per counter.
-                if (PrevObject != CurrentObjectName)
+                if (PrevDCSName != CurrentDataCollectionSetName || PrevObject != CurrentObjectName)
                 {
                     thePerfObject = new PerformanceObject(CurrentObjectName);
                     theDataCollectionSet.Objects.Add(thePerfObject);
+                    // A new object starts a new counter, even one named as the last row's counter.
+                    PrevCounter = null;
                 }
                 CurrentCounterName = ((string)DRow["CounterName"]).Trim();
-                // A counter is compared only against the previous counter name. If two objects in
-                // a row share a counter name, the second object would get no counter for that
-                // first row, because PrevCounter still matches.
                 if (PrevCounter != CurrentCounterName)
                 {
                     thePerfCounter = new PerformanceCounter(CurrentCounterName);

@@ -52,7 +52,6 @@ namespace RALMEDEX.Tests
             Assert.Equal("5", web.Filters.First(f => f.Name == "Process Busy Threshold").ParamString);
             Assert.Contains(web.Filters, f => f.Name == "Process Include");
             Assert.Contains(web.Filters, f => f.Name == "Suppress Idle Process");
-            Assert.Single(web.Filters, f => f.Name == "Process Working Set Threshold");
             web.InvokeCollectionPeriod = true;
             Assert.Equal("135,8:0,17:30", web.CollectionPeriod);
             Assert.Equal(new[] { "HKLM\\Software\\Web", "HKLM\\Software\\IIS" }, web.RegistryConfigurations.Select(r => r.Path).ToArray());
@@ -60,8 +59,14 @@ namespace RALMEDEX.Tests
             Assert.Equal(new[] { "CPU Busy", "Low Memory" }, web.Alerts.Select(a => a.Name).ToArray());
             Assert.All(web.Alerts, a => Assert.True(a.Enabled));
             Assert.Contains(web.Objects.First(o => o.Name == "Memory").Counters, c => c.Name == "Committed Bytes");
-            Assert.Contains(Exported("SQL Servers").Objects, o => o.Name == "Memory");
-            Assert.Contains(Exported("SQL Servers").Objects, o => o.Name == "U1FMU2VydmVy_RGF0YWJhc2Vz");
+            DataCollectionSet sql = Exported("SQL Servers");
+            Assert.Contains(sql.Objects, o => o.Name == "Memory");
+            Assert.Contains(sql.Objects, o => o.Name == "U1FMU2VydmVy_RGF0YWJhc2Vz");
+            Assert.Equal("% Processor Time", sql.Objects.Single(o => o.Name == "Processor").Counters.Single().Name);
+            Filter webWorkingSet = web.Filters.Single(f => f.Name == "Process Working Set Threshold");
+            Filter sqlWorkingSet = sql.Filters.Single(f => f.Name == "Process Working Set Threshold");
+            Assert.Equal(new object[] { false, "50", true, "80" },
+                new object[] { webWorkingSet.Enabled, webWorkingSet.ParamString, sqlWorkingSet.Enabled, sqlWorkingSet.ParamString });
 
             Assert.Equal("ADMIN01,Master Collection Set;SQL01,SQL Servers;WEB01,Web Servers;WEB02,Web Servers;",
                 TestSupport.Query(Path.Combine(output, "PerfSentry.sdf"), "SELECT ServerName, DataCollectionSetName FROM ServerNames ORDER BY ServerName"));
