@@ -15,6 +15,7 @@ namespace RALMEDEX.PerformanceSentryProxy
         private ServiceHost dataManagementHost;
         private ServiceHost DCSManagementHost;
         private ServiceHost alertManagementHost;
+        private PerformanceSentryProxyPipe PerformanceSentryProxyPipe;
 
         static private EventLog eventLog = new EventLog();
 
@@ -131,7 +132,7 @@ namespace RALMEDEX.PerformanceSentryProxy
             }
 
 
-            // The handler and pipe live only in locals; OnStop does not reference or stop them.
+            // The handler lives only in a local; the pipe is kept so that OnStop can stop it.
             if (RALMEDEX.PerformanceSentryProxy.Properties.Settings.Default.PublishAlerts == true)
             {
                 try
@@ -140,7 +141,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                     // replaced later only if it faults or closes.
                     NewRecordEventHandler NewRecordEventHandler = new NewRecordEventHandler();
 
-                    PerformanceSentryProxyPipe PerformanceSentryProxyPipe = new PerformanceSentryProxyPipe();
+                    PerformanceSentryProxyPipe = new PerformanceSentryProxyPipe();
                     PerformanceSentryProxyPipe.NewRecord += new PerformanceSentryProxyPipe.NewRecordEventHandler(NewRecordEventHandler.NewRecord);
 
                     PerformanceSentryProxyPipe.Start();
@@ -173,6 +174,12 @@ namespace RALMEDEX.PerformanceSentryProxy
             {
                 dataManagementHost.Close();
                 dataManagementHost = null;
+            }
+
+            if (PerformanceSentryProxyPipe != null)
+            {
+                PerformanceSentryProxyPipe.Stop();
+                PerformanceSentryProxyPipe = null;
             }
         }
     }

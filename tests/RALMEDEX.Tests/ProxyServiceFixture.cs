@@ -47,6 +47,14 @@ namespace RALMEDEX.Tests
             events = Start("mono", "\"" + Path.Combine(bin, "PerformanceSentryEventService.exe") + "\"");
             events.OutputDataReceived += (s, e) => { lock (eventOutput) { eventOutput.AppendLine(e.Data); } };
             events.BeginOutputReadLine();
+            StartService();
+        }
+
+        /// <summary>
+        /// Starts the service as the README does, and waits until its hosts and the event service answer.
+        /// </summary>
+        public void StartService()
+        {
             Start("mono-service", "-d:\"" + Install + "\" -l:\"" + Path.Combine(Install, "lock") + "\" PerformanceSentryProxy.exe").WaitForExit();
             for (int i = 0; i < 100 && !IsListening(); i++)
             {
@@ -109,18 +117,40 @@ namespace RALMEDEX.Tests
             return Process.Start(info);
         }
 
+        /// <summary>
+        /// Stops the service as the README does (kill runs OnStop) and tells whether its process
+        /// ended; one that did not is killed.
+        /// </summary>
+        public bool StopService()
+        {
+            Process proxy = Process.GetProcessById(int.Parse(File.ReadAllText(Path.Combine(Install, "lock")).Trim()));
+            Start("kill", proxy.Id.ToString()).WaitForExit();
+            bool ended = Exited(proxy);
+            if (!ended)
+            {
+                proxy.Kill();
+                Exited(proxy);
+            }
+            return ended;
+        }
+
+        /// <summary>
+        /// Mono's WaitForExit does not wait for a process that is not a child, so this polls.
+        /// </summary>
+        private static bool Exited(Process process)
+        {
+            for (int i = 0; i < 50 && !process.HasExited; i++)
+            {
+                Thread.Sleep(200);
+            }
+            return process.HasExited;
+        }
+
         public void Dispose()
         {
-            string lockFile = Path.Combine(Install, "lock");
-            if (File.Exists(lockFile))
+            if (File.Exists(Path.Combine(Install, "lock")))
             {
-                // kill runs OnStop; the pipe thread, which OnStop leaves running, keeps the process.
-                Process proxy = Process.GetProcessById(int.Parse(File.ReadAllText(lockFile).Trim()));
-                Start("kill", proxy.Id.ToString()).WaitForExit();
-                if (!proxy.WaitForExit(5000))
-                {
-                    proxy.Kill();
-                }
+                StopService();
             }
             events.Kill();
         }

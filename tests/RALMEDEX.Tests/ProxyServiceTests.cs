@@ -147,8 +147,12 @@ namespace RALMEDEX.Tests
         }
 
         [Fact]
-        public void AlertWrittenToThePipeReachesTheEventService()
+        public void StoppedServiceEndsAndItsNextStartPublishesAlertsFromThePipe()
         {
+            bool ended = service.StopService();
+            service.StartService();
+            Assert.True(ended, "the service process still ran after the stop request");
+
             service.Sample("alert");
             for (int i = 0; i < 50 && !service.EventOutput.Contains("ALERT"); i++)
             {
