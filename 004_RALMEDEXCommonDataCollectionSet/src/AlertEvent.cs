@@ -123,8 +123,8 @@ namespace RALMEDEX.Common.DataCollectionSet
                 _LocalDateTime = value;
                 OnPropertyChanged("LocalDateTime");
 
-                // Keeps DisplayableDateTime in step with every set of LocalDateTime. RecordText
-                // writes the backing field instead, so it does not refresh this.
+                // Keeps DisplayableDateTime in step with every set of LocalDateTime, RecordText's
+                // included.
                 DisplayableDateTime = _LocalDateTime.ToShortDateString() + " " + _LocalDateTime.ToShortTimeString();
             }
         }
@@ -224,7 +224,7 @@ namespace RALMEDEX.Common.DataCollectionSet
                 TimeSpan TS = new TimeSpan(GMTOffset, 0, 0);
 
                 // The offset is subtracted. For example, 12:00 with GMTOffset 2 gives 10:00.
-                _LocalDateTime = new DateTime(year, month, day, hours, minutes, seconds, milliseconds) - TS;
+                LocalDateTime = new DateTime(year, month, day, hours, minutes, seconds, milliseconds) - TS;
 
                 _AlertName = FieldValues[16];
                 _TriggeredInstance = FieldValues[17];
@@ -235,8 +235,8 @@ namespace RALMEDEX.Common.DataCollectionSet
                 _Message = FieldValues[19];
                 _TriggeredValues = FieldValues[21];
 
-                // Only RecordText is announced. Listeners bound to the other fields set above are
-                // not notified.
+                // RecordText, LocalDateTime and DisplayableDateTime are announced. Listeners bound
+                // to the other fields set above are not notified.
                 OnPropertyChanged("RecordText");
 
             }

@@ -27,8 +27,8 @@ namespace RALMEDEX.Common.DataCollectionSet
         public string Version { set; get; }
 
         /// <summary>
-        /// Reads the file at PathName. A missing file or malformed XML throws, and the readers are
-        /// then not closed.
+        /// Reads the file at PathName. A missing file or malformed XML throws; the readers are
+        /// closed either way.
         /// </summary>
         public static AlertFile Load(string PathName)
         {
@@ -43,10 +43,16 @@ namespace RALMEDEX.Common.DataCollectionSet
             settings.XmlResolver = null;
             XmlReader xmlReader = XmlReader.Create(reader, settings);
 
-            AlertFile a = (AlertFile)deserializer.Deserialize(xmlReader);
-            xmlReader.Close();
-            reader.Close();
-            return a;
+            try
+            {
+                AlertFile a = (AlertFile)deserializer.Deserialize(xmlReader);
+                return a;
+            }
+            finally
+            {
+                xmlReader.Close();
+                reader.Close();
+            }
         }
     }
 }

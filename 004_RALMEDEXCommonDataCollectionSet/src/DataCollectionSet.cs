@@ -227,10 +227,9 @@ namespace RALMEDEX.Common.DataCollectionSet
         this._NT4Compatibility = dcs.NT4Compatibility;
         this._WriteBaseCounters = dcs.WriteBaseCounters;
         this._ReportRegistryInfo = dcs.ReportRegistryInfo;
-        // The copy and dcs hold the same RegistryStrings instance, so edits through either object
-        // are visible in both. Event handlers attached to it by one object also fire for changes
-        // made through the other.
-        this._RegistryConfigurations = dcs.RegistryConfigurations;
+        // Rebuilt through its copy constructor like the other collections, so edits to the copy's
+        // registry configurations do not touch dcs.
+        this._RegistryConfigurations = new RegistryStrings(dcs.RegistryConfigurations);
 
             // Messaging
         this._InfoMessageReporting = dcs.InfoMessageReporting;
@@ -752,10 +751,6 @@ namespace RALMEDEX.Common.DataCollectionSet
                            OnPropertyChanged("NextDCS");
                         }
                      }
-                    /// <summary>
-                    /// Setting this raises the notification under the name "NextDCS", so listeners
-                    /// bound to that name are told.
-                    /// </summary>
                     public short NextDCSActivateHour
                      {
                         get
@@ -765,13 +760,9 @@ namespace RALMEDEX.Common.DataCollectionSet
                         set
                         {
                            this._NextDCSActivateHour = value;
-                     OnPropertyChanged("NextDCS");
+                     OnPropertyChanged("NextDCSActivateHour");
                         }
                      }
-                    /// <summary>
-                    /// Setting this raises the notification under the name "NextDCS", so listeners
-                    /// bound to that name are told.
-                    /// </summary>
                     public short NextDCSActivateMinute
                      {
                         get
@@ -781,7 +772,7 @@ namespace RALMEDEX.Common.DataCollectionSet
                         set
                         {
                            this._NextDCSActivateMinute = value;
-                     OnPropertyChanged("NextDCS");
+                     OnPropertyChanged("NextDCSActivateMinute");
                         }
                      }
                     public bool IntervalPriorityBoost
@@ -1060,10 +1051,6 @@ namespace RALMEDEX.Common.DataCollectionSet
                            OnPropertyChanged("SmfCompression");
                         }
                      }
-                    /// <summary>
-                    /// Listeners must watch for the name "SmfCompressionSelfExtraction" to see
-                    /// changes to this property.
-                    /// </summary>
                     public bool SmfCompressionSelfExtracting
                      {
                         get
@@ -1073,7 +1060,7 @@ namespace RALMEDEX.Common.DataCollectionSet
                         set
                         {
                            this._SmfCompressionSelfExtracting = value;
-                           OnPropertyChanged("SmfCompressionSelfExtraction");
+                           OnPropertyChanged("SmfCompressionSelfExtracting");
                         }
                      }
                     public bool SmfCompressionAutoDelete

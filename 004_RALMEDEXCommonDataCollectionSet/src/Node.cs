@@ -1,5 +1,6 @@
 using System;
 using RALMEDEX.Common.Collections;
+using RALMEDEX.Common.Utils;
 
 namespace RALMEDEX.Common.DataCollectionSet
 {
@@ -51,12 +52,11 @@ namespace RALMEDEX.Common.DataCollectionSet
         }
 
         /// <summary>
-        /// The hash uses the object's own base hash rather than Name, so two equal Nodes can hash
-        /// differently. Hash-based lookups by Name will not match.
+        /// The hash uses Name, the field that Equals compares, so equal Nodes hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return HashCode.GetHashCodeFromFields(this, _Name);
         }
 
         public override bool Equals(object obj)

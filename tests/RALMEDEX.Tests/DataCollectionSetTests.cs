@@ -39,17 +39,22 @@ namespace RALMEDEX.Tests
             dcs.Objects.Add(new PerformanceObject("Process"));
             dcs.Alerts.Add(new Alert { Name = "CPU" });
             dcs.DeployedMachines.Add(new Node("SERVER1"));
+            dcs.RegistryConfigurations.Add(new RegistryConfigurationKeyValue("HKLM\\A"));
             dcs.SetFullPath("dir", "dcsx");
 
             DataCollectionSet copy = new DataCollectionSet(dcs);
             copy.Objects[0].Name = "Memory";
             copy.Alerts[0].Name = "Disk";
+            copy.RegistryConfigurations[0].Path = "HKLM\\B";
+            copy.RegistryConfigurations.Add(new RegistryConfigurationKeyValue("HKLM\\C"));
 
             Assert.Equal("Web", copy.DataCollectionSetName);
             Assert.Equal("data", copy.DataPath);
             Assert.Equal(dcs.FullPath, copy.FullPath);
             Assert.Equal("Process", dcs.Objects[0].Name);
             Assert.Equal("CPU", dcs.Alerts[0].Name);
+            Assert.Single(dcs.RegistryConfigurations);
+            Assert.Equal("HKLM\\A", dcs.RegistryConfigurations[0].Path);
             Assert.Empty(copy.DeployedMachines);
             Assert.False(copy.Equals(dcs));
         }
@@ -89,6 +94,7 @@ namespace RALMEDEX.Tests
 
             Assert.Equal(new DateTime(2026, 3, 4, 12, 30, 15, 250), alertEvent.DateTime);
             Assert.Equal(new DateTime(2026, 3, 4, 10, 30, 15, 250), alertEvent.LocalDateTime);
+            Assert.Equal(alertEvent.LocalDateTime.ToShortDateString() + " " + alertEvent.LocalDateTime.ToShortTimeString(), alertEvent.DisplayableDateTime);
             Assert.Equal("CPU Busy", alertEvent.AlertName);
             Assert.Equal("svchost", alertEvent.TriggeredInstance);
             Assert.Equal(Alert.SeverityType.Warning, alertEvent.Severity);
@@ -173,6 +179,7 @@ namespace RALMEDEX.Tests
             Assert.Same(domain, nodes.FindByName("WORKGROUP"));
             Assert.Null(nodes.FindByName("SERVER9"));
             Assert.True(domain.IsDirty);
+            Assert.Contains(new Node("SERVER0"), new System.Collections.Generic.HashSet<Node>(nodes));
         }
 
         [Fact]
