@@ -33,6 +33,11 @@ namespace System.Data.OleDb
         {
             Connection.Open();
         }
+
+        public void Close()
+        {
+            Connection.Close();
+        }
     }
 
     internal class OleDbCommand

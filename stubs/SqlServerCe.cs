@@ -122,7 +122,7 @@ namespace System.Data.SqlServerCe
     /// <summary>
     /// Only HasRows is called; the rows are read when the command runs.
     /// </summary>
-    internal class SqlCeResultSet
+    internal class SqlCeResultSet : IDisposable
     {
         internal SqlCeResultSet(bool hasRows)
         {
@@ -130,5 +130,12 @@ namespace System.Data.SqlServerCe
         }
 
         public bool HasRows { get; private set; }
+
+        /// <summary>
+        /// Nothing stays open: the reader was closed when the command ran.
+        /// </summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -63,10 +63,15 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     settings.DtdProcessing = DtdProcessing.Prohibit;
                     settings.XmlResolver = null;
                     XmlReader xmlReader = XmlReader.Create(file, settings);
-                    retiredObjects = (RetiredObjects) reader.Deserialize(xmlReader);
-                    // Close is skipped when Deserialize throws, so the file handle stays open
-                    // until collected.
-                    file.Close();
+                    try
+                    {
+                        retiredObjects = (RetiredObjects) reader.Deserialize(xmlReader);
+                    }
+                    finally
+                    {
+                        // Closed also when Deserialize throws.
+                        file.Close();
+                    }
                 }
                 catch (System.IO.FileNotFoundException fnf)
                 {

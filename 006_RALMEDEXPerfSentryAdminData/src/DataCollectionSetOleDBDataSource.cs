@@ -110,7 +110,14 @@ namespace RALMEDEX.PerfSentry.Admin.Data
             OleDbCommand olecmd = new OleDbCommand(sql, marconn);
             OleDbDataAdapter myoe = new OleDbDataAdapter(olecmd);
             marconn.Open();
-            myoe.Fill(ds, "DCSNAMES");
+            try
+            {
+                myoe.Fill(ds, "DCSNAMES");
+            }
+            finally
+            {
+                marconn.Close();
+            }
             DataRowCollection theDataRows = ds.Tables["DCSNAMES"].Rows;
             foreach (DataRow DRow in theDataRows)
             {
@@ -149,12 +156,12 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     DCS.EnableDiskLimit = true;
                     DCS.DiskLimitPct = (short)DRow["DiskLimit"];
                     // If there is an MB value also, make sure to include it
-                    if ((short)DRow["DiskLimitMB"] > 0)
+                    if (DRow["DiskLimitMB"] != System.DBNull.Value && (short)DRow["DiskLimitMB"] > 0)
                     {
                         DCS.DiskLimitMB = (short)DRow["DiskLimitMB"];
                     }
                 }
-                else if ((short)DRow["DiskLimitMB"] > 0)
+                else if (DRow["DiskLimitMB"] != System.DBNull.Value && (short)DRow["DiskLimitMB"] > 0)
                 { // Specified in MB
                     DCS.EnableDiskLimit = true;
                     DCS.DiskLimitMB = (short)DRow["DiskLimitMB"];
@@ -558,17 +565,19 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                             AlertTemplate FilterTemplateExtra = (AlertTemplate)FilterTemplatesById[37];
                             if (FilterTemplateExtra == null)
                             {
+                                // The busy threshold filter stays without its include filter, and
+                                // PreviousFilterId is still updated below, so the next row of the
+                                // same filter adds no second Process Busy Threshold filter.
                                 Logger.LogLine("Could not find Process Include Template for Process Include Filter Id(37)");
-                                // Using continue here skips the update of PreviousFilterId. The
-                                // next row of the same filter would then build and add a second
-                                // Process Busy Threshold filter.
-                                continue;
                             }
-                            // Create one Include filter for each of the activated templates
-                            theExtraFilter = new Filter("Process Include", theFilter.Enabled,
-                                                FilterTemplateExtra, "");
-                            theDataCollectionSet.Filters.Add(theExtraFilter);
-                            Logger.LogLine("Added " + theExtraFilter.Name + " filter into dcs " + theDataCollectionSet.DataCollectionSetName);
+                            else
+                            {
+                                // Create one Include filter for each of the activated templates
+                                theExtraFilter = new Filter("Process Include", theFilter.Enabled,
+                                                    FilterTemplateExtra, "");
+                                theDataCollectionSet.Filters.Add(theExtraFilter);
+                                Logger.LogLine("Added " + theExtraFilter.Name + " filter into dcs " + theDataCollectionSet.DataCollectionSetName);
+                            }
                         }
                         PreviousFilterId = FilterId;
                         PreviousDataCollectionSet = theDataCollectionSet;
@@ -597,8 +606,8 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                         if ((string)DRow["FilterName"] == "Process Module Activity" &&
                             theFilter.Parameters.Count > 0 &&
                             (string)DRow["ValueType"] == "String"
-                            && DRow["CounterId"] == null
-                            && (short)DRow["ObjectId"] == 230)
+                            && DRow["CounterId"] == System.DBNull.Value
+                            && (int)DRow["ObjectId"] == 230)
                         {
                             // Since we allow multiple module names in this filter, we need to create a new filter
                             // if there is already a filter with parameters

@@ -83,9 +83,10 @@ namespace RALMEDEX.PerfSentry.Admin.Data
             {
                 cmd.Parameters.Add("@ServerName", ServerName);
                 Logger.LogLine("Executing:" + Sql + "\r\nParameters:" + ServerName);
-                // The result set is not disposed here; only HasRows is used.
-                SqlCeResultSet resultSet = cmd.ExecuteResultSet(ResultSetOptions.Scrollable);
-                retval = resultSet.HasRows;
+                using (SqlCeResultSet resultSet = cmd.ExecuteResultSet(ResultSetOptions.Scrollable))
+                {
+                    retval = resultSet.HasRows;
+                }
             }
             return retval;
         }

@@ -189,10 +189,15 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                 XmlSerializer Serializer = new XmlSerializer(typeof(DataCollectionSet));
 
                 TextWriter TxtWriter = new SafeXmlStreamWriter(PathName);
-                Serializer.Serialize(TxtWriter, dcs);
-
-                // If Serialize throws, this Close is skipped.
-                TxtWriter.Close();
+                try
+                {
+                    Serializer.Serialize(TxtWriter, dcs);
+                }
+                finally
+                {
+                    // Closed also when Serialize throws.
+                    TxtWriter.Close();
+                }
 
                 dcs.FullPath = PathName;
                 dcs.IsDirty = false;
@@ -216,11 +221,17 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
             XmlSerializer Serializer = new XmlSerializer(typeof(DataCollectionSet));
             TextReader Reader = new StreamReader(PathName);
-            DataCollectionSet dcs = (DataCollectionSet)Serializer.Deserialize(Reader);
+            DataCollectionSet dcs = null;
+            try
+            {
+                dcs = (DataCollectionSet)Serializer.Deserialize(Reader);
+            }
+            finally
+            {
+                Reader.Close();
+            }
 
             dcs.FullPath = PathName;
-
-            Reader.Close();
 
             dcs.IsDirty = false;
 

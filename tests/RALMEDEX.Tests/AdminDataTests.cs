@@ -113,7 +113,7 @@ namespace RALMEDEX.Tests
             dcs.Objects.Add(process);
 
             Assert.True(DCSValidationHelper.EnsureDCSHasAlertCounters(dcs,
-                "(\"Process\":\"% Processor Time\" > %1 AND \"Process\":\"Working Set\" > 0 AND \"Thread\".InstanceName = \"x\" AND \"U1FMU2VydmVy.RGF0YWJhc2Vz\":\"Transactions/sec\" > 1) OUT(\"Process\")"));
+                "(\"Process\":\"% Processor Time\" > %1 AND \"Process\":\"Working Set\" > 0.5 AND \"Thread\".InstanceName = \"x\" AND \"U1FMU2VydmVy.RGF0YWJhc2Vz\":\"Transactions/sec\" > 1) OUT(\"Process\")"));
 
             Assert.Equal(new[] { "Process", "Thread", "U1FMU2VydmVy_RGF0YWJhc2Vz" }, dcs.Objects.Select(o => o.Name).ToArray());
             Assert.Equal(new[] { "% Processor Time", "Working Set" }, process.Counters.Select(c => c.Name).ToArray());

@@ -94,6 +94,16 @@ namespace RALMEDEX.Tests
         }
 
         [Fact]
+        public void SetWithoutDiskLimitsIsExported()
+        {
+            TestSupport.Query(Path.Combine(input, "Performance SeNTry.MDB"), "UPDATE DCSNames SET DiskLimitMB = NULL WHERE DCSID = 3");
+
+            Assert.Equal(0, ExportProgram.Main(new[] { "-INPUTPATH", input, "-OUTPUTPATH", output }));
+
+            Assert.False(Exported("SQL Servers").EnableDiskLimit);
+        }
+
+        [Fact]
         public void LegacyAlertsFileMapsSeverities()
         {
             string file = Path.Combine(input, "RALMEDEXAlertsConfig.xml");
