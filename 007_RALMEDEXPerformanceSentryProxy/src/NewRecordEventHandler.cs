@@ -44,6 +44,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                 // before each send rather than failing every later record.
                 if (client.State == System.ServiceModel.CommunicationState.Faulted || client.State == System.ServiceModel.CommunicationState.Closed) {
                     Logger.LogLine("RALMEDEX.NewRecordEventHandler client.State was faulted or closed attempting creating new connection...");
+                    this.client.Abort();
                     this.client = new global::RALMEDEX.PerformanceSentryProxy.PerformanceSentryEventService.PerformanceSentryEventsClient();
                 }
 

@@ -43,7 +43,9 @@ namespace RALMEDEX.PerformanceSentryProxy
                 for (int j = 0; j < FilePaths.Length; j++)
                 {
                     IEnumerable directoryItems;
-                    if (null == (directoryItems = Directory.EnumerateFiles(PerformanceSentry.GetActiveDataPath() + FilePaths[j], "*.SMF")))
+                    // A missing Current, Previous or Archive folder is skipped like an empty one.
+                    if (!Directory.Exists(PerformanceSentry.GetActiveDataPath() + FilePaths[j])
+                        || null == (directoryItems = Directory.EnumerateFiles(PerformanceSentry.GetActiveDataPath() + FilePaths[j], "*.SMF")))
                     {
                         continue;
                     }
@@ -248,7 +250,8 @@ namespace RALMEDEX.PerformanceSentryProxy
                         {
                             if (performanceCounterTestFilter.CounterName == CounterNames[j])
                             {
-                                result = !performanceCounterTestFilter.Evaluate(instanceSample.Values[j]);
+                                // A sample that fails any one filter stays filtered.
+                                result = result || !performanceCounterTestFilter.Evaluate(instanceSample.Values[j]);
                             }
                         }
                     }
@@ -313,6 +316,11 @@ namespace RALMEDEX.PerformanceSentryProxy
                 bool finished = false;
                 for (int x = 0; x < FilePaths.Length && names.Count == 0 && !finished; x++)
                 {
+                    // A missing Current, Previous or Archive folder is skipped like an empty one.
+                    if (!Directory.Exists(PerformanceSentry.GetActiveDataPath() + FilePaths[x]))
+                    {
+                        continue;
+                    }
                     IEnumerable directoryFilePaths = Directory.EnumerateFiles(PerformanceSentry.GetActiveDataPath() + FilePaths[x], "*.SMF");
                     foreach (string subItem in directoryFilePaths)
                     {
@@ -322,46 +330,54 @@ namespace RALMEDEX.PerformanceSentryProxy
                             continue;
                         }
                         FileStream file = File.Open(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                        string text = "";
-                        while (file.Position < fileInfo.Length)
+                        try
                         {
-                            int readByte;
-                            if (-1 == (readByte = file.ReadByte()))
+                            string text = "";
+                            while (file.Position < fileInfo.Length)
                             {
-                                break;
-                            }
-                            if (13 == readByte)
-                            {
-                                int readByte2 = file.ReadByte();
-                                if (10 == readByte2)
+                                int readByte;
+                                if (-1 == (readByte = file.ReadByte()))
                                 {
-                                    string[] tuple = text.Split(',');
-                                    int type = int.Parse(tuple[2]);
-                                    if (type > 5)
-                                    {
-                                        finished = true;
-                                        break;
-                                    }
-                                    if (type != 5)
-                                    {
-                                        text = "";
-                                        continue;
-                                    }
-                                    string ObjectName = tuple[11];
-                                    if (ObjectName == null)
-                                    {
-                                        text = "";
-                                        continue;
-                                    }
-                                    if (!ObjectName.StartsWith("RALMEDEX.") && !names.Contains(ObjectName))
-                                    {
-                                        names.Add(ObjectName);
-                                    }
-                                    text = "";
-                                    continue;
+                                    break;
                                 }
+                                if (13 == readByte)
+                                {
+                                    int readByte2 = file.ReadByte();
+                                    if (10 == readByte2)
+                                    {
+                                        string[] tuple = text.Split(',');
+                                        int type = int.Parse(tuple[2]);
+                                        if (type > 5)
+                                        {
+                                            finished = true;
+                                            break;
+                                        }
+                                        if (type != 5)
+                                        {
+                                            text = "";
+                                            continue;
+                                        }
+                                        string ObjectName = tuple[11];
+                                        if (ObjectName == null)
+                                        {
+                                            text = "";
+                                            continue;
+                                        }
+                                        if (!ObjectName.StartsWith("RALMEDEX.") && !names.Contains(ObjectName))
+                                        {
+                                            names.Add(ObjectName);
+                                        }
+                                        text = "";
+                                        continue;
+                                    }
+                                }
+                                text += char.ConvertFromUtf32(readByte);
                             }
-                            text += char.ConvertFromUtf32(readByte);
+                        }
+                        finally
+                        {
+                            // Closed after the file is read, and when a record throws.
+                            file.Close();
                         }
                         if (finished)
                         {
@@ -415,6 +431,11 @@ namespace RALMEDEX.PerformanceSentryProxy
                 bool finished = false;
                 for (int x = 0; x < FilePaths.Length && names.Count == 0 && !finished; x++)
                 {
+                    // A missing Current, Previous or Archive folder is skipped like an empty one.
+                    if (!Directory.Exists(PerformanceSentry.GetActiveDataPath() + FilePaths[x]))
+                    {
+                        continue;
+                    }
                     IEnumerable directoryFilePaths = Directory.EnumerateFiles(PerformanceSentry.GetActiveDataPath() + FilePaths[x], "*.SMF");
                     foreach (string subItem in directoryFilePaths)
                     {
@@ -424,51 +445,59 @@ namespace RALMEDEX.PerformanceSentryProxy
                             continue;
                         }
                         FileStream file = File.Open(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                        string text = "";
-                        while (file.Position < fileInfo.Length)
+                        try
                         {
-                            int readByte;
-                            if (-1 == (readByte = file.ReadByte()))
+                            string text = "";
+                            while (file.Position < fileInfo.Length)
                             {
-                                break;
-                            }
-                            if (13 == readByte)
-                            {
-                                int readByte2 = file.ReadByte();
-                                if (10 == readByte2)
+                                int readByte;
+                                if (-1 == (readByte = file.ReadByte()))
                                 {
-                                    string[] tuple = text.Split(',');
-                                    int type = int.Parse(tuple[2]);
-                                    if (type > 5)
+                                    break;
+                                }
+                                if (13 == readByte)
+                                {
+                                    int readByte2 = file.ReadByte();
+                                    if (10 == readByte2)
                                     {
+                                        string[] tuple = text.Split(',');
+                                        int type = int.Parse(tuple[2]);
+                                        if (type > 5)
+                                        {
+                                            finished = true;
+                                            break;
+                                        }
+                                        if (type != 5)
+                                        {
+                                            text = "";
+                                            continue;
+                                        }
+                                        string name = tuple[11];
+                                        if (name != ObjectName)
+                                        {
+                                            text = "";
+                                            continue;
+                                        }
+                                        int counterStart = int.Parse(tuple[13]);
+                                        int counterCount = int.Parse(tuple[14]);
+                                        for (int i = 0; i < counterCount; i++)
+                                        {
+                                            int index = counterStart + i - 1;
+                                            names.Add(tuple[index]);
+                                        }
+                                        text = "";
+                                        file.Close();
                                         finished = true;
                                         break;
                                     }
-                                    if (type != 5)
-                                    {
-                                        text = "";
-                                        continue;
-                                    }
-                                    string name = tuple[11];
-                                    if (name != ObjectName)
-                                    {
-                                        text = "";
-                                        continue;
-                                    }
-                                    int counterStart = int.Parse(tuple[13]);
-                                    int counterCount = int.Parse(tuple[14]);
-                                    for (int i = 0; i < counterCount; i++)
-                                    {
-                                        int index = counterStart + i - 1;
-                                        names.Add(tuple[index]);
-                                    }
-                                    text = "";
-                                    file.Close();
-                                    finished = true;
-                                    break;
                                 }
+                                text += char.ConvertFromUtf32(readByte);
                             }
-                            text += char.ConvertFromUtf32(readByte);
+                        }
+                        finally
+                        {
+                            // Closed whether or not the object was found, and when a record throws.
+                            file.Close();
                         }
                         if (finished)
                         {

@@ -76,6 +76,8 @@ namespace RALMEDEX.PerformanceSentryProxy
                             }
                         }
                     }
+                    // The client closed the pipe normally: a new pipe is made at once.
+                    continue;
                 }
                 catch (Exception ex)
                 {

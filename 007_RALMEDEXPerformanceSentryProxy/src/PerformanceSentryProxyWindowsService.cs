@@ -159,20 +159,30 @@ namespace RALMEDEX.PerformanceSentryProxy
             // Hosts are closed and nulled so a later OnStart sees no stale instances.
             Logger.LogLine("Entered OnStop()");
             // Close the ServiceHost when I'm done with it.
+            // A host that failed to open is faulted, and only Abort releases it.
             if (alertManagementHost != null)
             {
-                alertManagementHost.Close();
+                if (alertManagementHost.State == CommunicationState.Faulted)
+                    alertManagementHost.Abort();
+                else
+                    alertManagementHost.Close();
                 alertManagementHost = null;
             }
             if (DCSManagementHost != null)
             {
-                DCSManagementHost.Close();
+                if (DCSManagementHost.State == CommunicationState.Faulted)
+                    DCSManagementHost.Abort();
+                else
+                    DCSManagementHost.Close();
                 DCSManagementHost = null;
             }
 
             if (dataManagementHost != null)
             {
-                dataManagementHost.Close();
+                if (dataManagementHost.State == CommunicationState.Faulted)
+                    dataManagementHost.Abort();
+                else
+                    dataManagementHost.Close();
                 dataManagementHost = null;
             }
 

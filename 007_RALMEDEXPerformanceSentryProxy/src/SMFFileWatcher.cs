@@ -19,9 +19,9 @@ namespace RALMEDEX.PerformanceSentryProxy
         {
 
             this.EnableRaisingEvents = true;
-            // Only size, write-time and access-time changes raise Changed; name changes are not in
-            // the filter.
-            this.NotifyFilter = NotifyFilters.Size| NotifyFilters.LastWrite | NotifyFilters.LastAccess;
+            // Size, write-time and access-time changes raise Changed; file names are in the filter
+            // so that Created, Deleted and Renamed are raised too.
+            this.NotifyFilter = NotifyFilters.FileName | NotifyFilters.Size| NotifyFilters.LastWrite | NotifyFilters.LastAccess;
             
             this.Changed += FileChanged;
             this.Created += FileCreated;

@@ -68,13 +68,12 @@ namespace RALMEDEX.PerformanceSentryProxy
         }
 
         /// <summary>
-        /// Reads on from the last complete line, so repeated calls append only new lines; clearing
-        /// first drops older ones.
+        /// Reads on from the last complete line, so repeated calls append only new lines and keep
+        /// the older ones.
         /// </summary>
         public void LoadIndexes()
         {
             FileStream fs = null;
-            Indexes.Clear();
 
             try
             {

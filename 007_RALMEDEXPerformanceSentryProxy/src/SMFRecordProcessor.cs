@@ -45,6 +45,8 @@ namespace RALMEDEX.PerformanceSentryProxy
             }
 
             FilePinger = new Thread(new ThreadStart(this.PingSMFFiles));
+            // A background thread, so that it does not keep the process from ending.
+            FilePinger.IsBackground = true;
             FilePinger.Start();
         }
 
@@ -76,16 +78,24 @@ namespace RALMEDEX.PerformanceSentryProxy
                     {
                         FileInfo fileInfo = new FileInfo((string)SMFEnumerator.Current);
                         FileStream fs = null;
-                        // Open the actual file and close it again
-                        fs = File.Open(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                        fs.Close();
+                        // Open the actual file and close it again; a file deleted or locked
+                        // meanwhile is skipped until the next pass.
+                        try
+                        {
+                            fs = File.Open(fileInfo.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                            fs.Close();
+                        }
+                        catch (System.Exception ex)
+                        {
+                            Logger.LogLine("PingSMFFiles " + ex.Message);
+                        }
                     }
                     Thread.Sleep(30000);  // ping the files every 30 seconds
                 }
             }
             catch (System.Exception ex)
             {
-                // Any error ends the loop for good, so pinging stops after the first failure.
+                // An error listing the folder ends the loop for good.
                 Logger.LogLine("PingSMFFiles " + ex.Message );
             }
         }
@@ -151,6 +161,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                     }
                     record += char.ConvertFromUtf32(c);
                 }
+                int GMT = SMFFileParser.GetGMFOffset(fs);
                 fs.Close();
 
                 // The offset is saved even if nothing matched, so non-alert lines are never
@@ -167,12 +178,22 @@ namespace RALMEDEX.PerformanceSentryProxy
                 // Replacing a faulted or closed client keeps later events able to reach the event
                 // service.
                 if (client.State == System.ServiceModel.CommunicationState.Faulted || client.State == System.ServiceModel.CommunicationState.Closed) {
+                    this.client.Abort();
                     this.client = new global::RALMEDEX.PerformanceSentryProxy.PerformanceSentryEventService.PerformanceSentryEventsClient();
                 }
 
                 if (AlertRecords.Length > 0)
                 {
                     Logger.LogLine("Publishing " + AlertRecords.Length + " alerts from " + machine);
+                    RALMEDEX.Common.DataCollectionSet.AlertEvent[] AlertEvents = new RALMEDEX.Common.DataCollectionSet.AlertEvent[AlertRecords.Length];
+                    for (int i = 0; i < AlertRecords.Length; i++)
+                    {
+                        AlertEvents[i] = new RALMEDEX.Common.DataCollectionSet.AlertEvent();
+                        AlertEvents[i].GMTOffset = GMT;
+                        AlertEvents[i].RecordText = AlertRecords[i];
+                        AlertEvents[i].Machine = machine;
+                    }
+                    client.NewAlertEvents(machine, AlertEvents);
                 }
             }
             catch (System.Exception ex)

@@ -84,12 +84,16 @@ namespace RALMEDEX.Tests
             Sample("data \"" + Install + "\" \"" + Data + "\"");
         }
 
-        public void Sample(string arguments)
+        /// <summary>
+        /// Runs the sample script; false when it failed, as "alert" does while the pipe is not open.
+        /// </summary>
+        public bool Sample(string arguments)
         {
             string script = Path.Combine(TestSupport.RepositoryRoot, "007_RALMEDEXPerformanceSentryProxy", "sample", "sample.py");
             using (Process p = Start("python3", "\"" + script + "\" " + arguments))
             {
                 p.WaitForExit();
+                return p.ExitCode == 0;
             }
         }
 

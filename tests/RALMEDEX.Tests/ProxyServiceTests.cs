@@ -65,11 +65,13 @@ namespace RALMEDEX.Tests
         [Fact]
         public void DataOfTheWindowPassesTheInstanceAndCounterFilters()
         {
+            Directory.Delete(Path.Combine(service.Data, "Archive"));
             PerformanceDataRequest request = new PerformanceDataRequest
             {
                 ObjectsRequested = new PerformanceObjects { Requested("Process", "% User Time", "% Processor Time"), Requested("Memory", "Pages/sec") },
                 InstanceFilters = new PerformanceObjectInstanceFilters { new PerformanceObjectInstanceFilter("Process", new[] { "SVCHOST", "DmPerfss" }) },
-                PerformanceCounterTestFilters = new PerformanceCounterTestFilters { new PerformanceCounterTestFilter("Process", "% Processor Time", 0.1, PerformanceCounterTestType.GT) },
+                PerformanceCounterTestFilters = new PerformanceCounterTestFilters { new PerformanceCounterTestFilter("Process", "% Processor Time", 0.1, PerformanceCounterTestType.GT),
+                    new PerformanceCounterTestFilter("Process", "% User Time", -1, PerformanceCounterTestType.GT) },
                 EndTime = DateTime.Now,
                 StartTime = DateTime.Now.AddMinutes(-30)
             };
@@ -153,11 +155,21 @@ namespace RALMEDEX.Tests
             service.StartService();
             Assert.True(ended, "the service process still ran after the stop request");
 
-            service.Sample("alert");
-            for (int i = 0; i < 50 && !service.EventOutput.Contains("ALERT"); i++)
+            int Alerts() => service.EventOutput.Split(new[] { "ALERT" }, StringSplitOptions.None).Length - 1;
+            int before = Alerts();
+            for (int sent = 1; sent <= 2; sent++)
             {
-                Thread.Sleep(200);
+                // The second alert comes on a new connection, after the first one was closed.
+                for (int i = 0; i < 50 && !service.Sample("alert"); i++)
+                {
+                    Thread.Sleep(200);
+                }
+                for (int i = 0; i < 50 && Alerts() < before + sent; i++)
+                {
+                    Thread.Sleep(200);
+                }
             }
+            Assert.Equal(before + 2, Alerts());
             Assert.Contains("alert=CPU Busy severity=Error", service.EventOutput);
             Assert.Contains("instance=svchost message=Process svchost over 90 percent values=95.5", service.EventOutput);
             Assert.Contains("machine=" + Environment.MachineName.ToUpper(), service.EventOutput);

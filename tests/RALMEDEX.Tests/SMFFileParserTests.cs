@@ -45,6 +45,19 @@ namespace RALMEDEX.Tests
         }
 
         [Fact]
+        public void IndexReloadKeepsTheEarlierEntries()
+        {
+            SMFIndexFile index = new SMFIndexFile { path = Path.Combine(TestSupport.NewFolder(), "T.SMF.INDEX") };
+            File.WriteAllText(index.path, "2026,1,2,13,0,0,0,0,100,199,0\r\n");
+            index.LoadIndexes();
+            File.AppendAllText(index.path, "2026,1,2,13,10,0,0,0,200,299,0\r\n");
+            index.LoadIndexes();
+
+            Assert.Equal(100, index.GetNearestPosition(new DateTime(2026, 1, 2, 12, 0, 0), 0, true));
+            Assert.Equal(299, index.GetNearestPosition(new DateTime(2026, 1, 2, 13, 5, 0), 0, false));
+        }
+
+        [Fact]
         public void CounterValuesFollowTheCounterOrderAndEmptyOnesAreNull()
         {
             Hashtable values = SMFFileParser.ParseCounterValues("HOST,0,Memory,2026,1,2,13,4,5,250,,1024,,0.5", new[] { "Available Bytes", "Committed Bytes", "Pages/sec", "Cache Bytes" });

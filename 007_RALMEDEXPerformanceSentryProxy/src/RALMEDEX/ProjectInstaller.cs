@@ -28,10 +28,12 @@ namespace RALMEDEX
 
         private void Service_AfterInstall(object sender, InstallEventArgs e)
         {
-            ServiceController sc = new ServiceController(service.ServiceName);
-            if (sc != null)
+            using (ServiceController sc = new ServiceController(service.ServiceName))
             {
-                sc.Start();
+                if (sc != null)
+                {
+                    sc.Start();
+                }
             }
         }
     }
