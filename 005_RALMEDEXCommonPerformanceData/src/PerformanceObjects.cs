@@ -553,9 +553,12 @@ namespace RALMEDEX.Common.PerformanceData
         {
             return Name;
         }
+        /// <summary>
+        /// The hash uses Name, which Equals compares, so equal counters hash alike.
+        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name == null) ? 0 : Name.GetHashCode();
         }
         /// <summary>
         /// Two counters are equal when their names match, and a null name equals a null name.
@@ -645,9 +648,12 @@ namespace RALMEDEX.Common.PerformanceData
         {
             return Name;
         }
+        /// <summary>
+        /// The hash uses Name, which Equals compares, so equal objects hash alike.
+        /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (Name == null) ? 0 : Name.GetHashCode();
         }
         /// <summary>
         /// Objects compare by name only, so two objects with different counters but the same name
@@ -842,7 +848,7 @@ namespace RALMEDEX.Common.PerformanceData
         {
             // An exact type match is required, so an instance of a derived type never equals a
             // PerformanceObjectData.
-            if (obj.GetType() != typeof(PerformanceObjectData))
+            if (obj == null || obj.GetType() != typeof(PerformanceObjectData))
             {
                 return false;
             }
