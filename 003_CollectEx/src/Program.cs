@@ -10,10 +10,12 @@ namespace CollectEx
         static void Main(string[] args)
         {
             // Any failure is reported and Main still returns normally, so the exit code stays 0.
+            // The client is closed after the last call, or aborted when a call fails.
+            PerformanceDataMgmtClient client = null;
             try
             {
                 // create binding
-                PerformanceDataMgmtClient client = new PerformanceDataMgmtClient("BasicHttpBinding_IPerformanceDataMgmt");
+                client = new PerformanceDataMgmtClient("BasicHttpBinding_IPerformanceDataMgmt");
 
                 // create counters to test
                 CollectEx.RALMEDEX.PerformanceCounter counter1 = new CollectEx.RALMEDEX.PerformanceCounter();
@@ -113,9 +115,12 @@ namespace CollectEx
                         Console.WriteLine(output);
                     }
                 }
+                client.Close();
             }
             catch (Exception e)
             {
+                if (client != null)
+                    client.Abort();
                 Trace.WriteLine(e.Message);
                 Console.WriteLine(e.Message);
                 // The inner exception is written whole, with its type and stack, while the outer
