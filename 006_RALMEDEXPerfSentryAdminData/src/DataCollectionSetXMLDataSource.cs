@@ -93,14 +93,14 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
         /// <summary>
         /// Every set is given a path in DirectoryName with the "dcsx" extension before saving.
-        /// Returns true even if an individual Save reports false, because Save catches its own
-        /// errors.
+        /// Every set is tried; returns false if any Save reports false.
         /// </summary>
         public static bool SaveToDirectory(DataCollectionSets DCSCollection, string DirectoryName)
         {
             Logger.LogLine("DataCollectionSetXMLDataSource::SaveToDirectory " + DirectoryName);
 
             bool Success = false;
+            bool AllSaved = true;
 
             try
             {
@@ -109,10 +109,13 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     DataCollectionSet dcs = DCSCollection[DCSIndex];
                     dcs.SetFullPath(DirectoryName, "dcsx");
 
-                    DataCollectionSetXMLDataSource.Save(dcs.FullPath, dcs, false);
+                    if (!DataCollectionSetXMLDataSource.Save(dcs.FullPath, dcs, false))
+                    {
+                        AllSaved = false;
+                    }
                 }
 
-                Success = true;
+                Success = AllSaved;
             }
             catch (Exception exc)
             {

@@ -31,6 +31,7 @@ namespace RALMEDEX.Tests
             Assert.True(web.IsDirty);
             DataCollectionSets sets = new DataCollectionSets { web, NewSet("Master Collection Set") };
 
+            Assert.False(DataCollectionSetXMLDataSource.SaveToDirectory(sets, Path.Combine(folder, "missing")));
             Assert.True(DataCollectionSetXMLDataSource.SaveToDirectory(sets, folder));
             Assert.False(web.IsDirty);
             Assert.Equal(Path.Combine(folder, "Web.dcsx"), web.FullPath);
