@@ -52,7 +52,7 @@ namespace RALMEDEX.Tests
         public void CollectExPrintsTheBusySvchostAndDmPerfssSamples()
         {
             int exitCode;
-            string output = Run(ClientFolder("003_CollectEx", "CollectEx.exe", false), out exitCode);
+            string output = Run(ClientFolder("CollectEx", "CollectEx.exe", false), out exitCode);
 
             Assert.Contains("PerformanceData from ", output);
             Assert.Contains("\nsvchost,5.5,3.25,812\n", output);
@@ -67,7 +67,7 @@ namespace RALMEDEX.Tests
         public void CollectAllPrintsEveryObjectItsCountersAndData()
         {
             int exitCode;
-            string output = Run(ClientFolder("001_CollectAllRALMEDEX", "CollectAll.exe", false), out exitCode);
+            string output = Run(ClientFolder("CollectAll", "CollectAll.exe", false), out exitCode);
 
             Assert.Equal(0, exitCode);
             Assert.Contains("Process: % Processor Time, % User Time, ID Process, Working Set\n", output);
@@ -81,10 +81,10 @@ namespace RALMEDEX.Tests
         public void ClientsReportAStoppedService()
         {
             int exitCode;
-            Assert.Contains("ConnectFailure", Run(ClientFolder("003_CollectEx", "CollectEx.exe", true), out exitCode));
+            Assert.Contains("ConnectFailure", Run(ClientFolder("CollectEx", "CollectEx.exe", true), out exitCode));
             Assert.Equal(0, exitCode);
 
-            Assert.NotEmpty(Run(ClientFolder("001_CollectAllRALMEDEX", "CollectAll.exe", true), out exitCode).Trim());
+            Assert.NotEmpty(Run(ClientFolder("CollectAll", "CollectAll.exe", true), out exitCode).Trim());
             Assert.Equal(1, exitCode);
         }
     }

@@ -40,7 +40,7 @@ namespace RALMEDEX.Tests
                     File.Copy(file, Path.Combine(Install, Path.GetFileName(file)));
                 }
             }
-            string config = File.ReadAllText(Path.Combine(TestSupport.RepositoryRoot, "007_RALMEDEXPerformanceSentryProxy", "app.config"));
+            string config = File.ReadAllText(Path.Combine(TestSupport.RepositoryRoot, "RALMEDEX.PerformanceSentryProxy", "app.config"));
             File.WriteAllText(Path.Combine(Install, "PerformanceSentryProxy.exe.config"), config.Replace("<value>False</value>", "<value>True</value>"));
             MakeSampleData();
 
@@ -89,7 +89,7 @@ namespace RALMEDEX.Tests
         /// </summary>
         public bool Sample(string arguments)
         {
-            string script = Path.Combine(TestSupport.RepositoryRoot, "007_RALMEDEXPerformanceSentryProxy", "sample", "sample.py");
+            string script = Path.Combine(TestSupport.RepositoryRoot, "RALMEDEX.PerformanceSentryProxy", "sample", "sample.py");
             using (Process p = Start("python3", "\"" + script + "\" " + arguments))
             {
                 p.WaitForExit();

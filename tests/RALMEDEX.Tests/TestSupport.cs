@@ -23,7 +23,7 @@ namespace RALMEDEX.Tests
 
         public static string AdminDataFile(string name)
         {
-            return Path.Combine(RepositoryRoot, "006_RALMEDEXPerfSentryAdminData", name);
+            return Path.Combine(RepositoryRoot, "RALMEDEX.PerfSentry.Admin.Data", name);
         }
 
         public static string NewFolder()
