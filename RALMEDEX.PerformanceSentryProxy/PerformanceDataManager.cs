@@ -71,7 +71,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                             {
                                 Logger.LogLine("Could not load index file for " + file.Name + ". Skipping this file\r\n");
                             }
-                            int gmTime = SMFFileParser.GetGMFOffset(file);
+                            int gmTime = SMFFileParser.GetGMTOffset(file);
                             if (gmTime == -1)
                             {
                                 Logger.LogLine("Could not find GMTOffset for "+ file.Name + ".  Skipping this file\r\n");

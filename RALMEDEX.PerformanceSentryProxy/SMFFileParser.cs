@@ -34,7 +34,7 @@ namespace RALMEDEX.PerformanceSentryProxy
         /// <summary>
         /// The GMT offset of the file's header record, or -1 when the file has none.
         /// </summary>
-        public static int GetGMFOffset(FileStream file)
+        public static int GetGMTOffset(FileStream file)
         {
             long position = file.Position;
             try

@@ -161,7 +161,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                     }
                     record += char.ConvertFromUtf32(c);
                 }
-                int GMT = SMFFileParser.GetGMFOffset(fs);
+                int GMT = SMFFileParser.GetGMTOffset(fs);
                 fs.Close();
 
                 // The offset is saved even if nothing matched, so non-alert lines are never

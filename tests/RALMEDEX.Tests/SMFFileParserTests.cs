@@ -15,7 +15,7 @@ namespace RALMEDEX.Tests
             using (FileStream stream = File.OpenRead(file))
             {
                 stream.Seek(5, SeekOrigin.Begin);
-                int offset = SMFFileParser.GetGMFOffset(stream);
+                int offset = SMFFileParser.GetGMTOffset(stream);
                 Assert.Equal(5, stream.Position);
                 return offset;
             }
