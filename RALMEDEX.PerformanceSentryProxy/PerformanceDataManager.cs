@@ -132,23 +132,23 @@ namespace RALMEDEX.PerformanceSentryProxy
                                                             }
                                                             if (null != foundObject)
                                                             {
-                                                                string[] rc = new string[foundObject.Counters.Count];
+                                                                string[] requestedCounterNames = new string[foundObject.Counters.Count];
                                                                 for (int i = 0; i < foundObject.Counters.Count; i++)
                                                                 {
-                                                                    rc[i] = foundObject.Counters[i].Name;
+                                                                    requestedCounterNames[i] = foundObject.Counters[i].Name;
                                                                 }
-                                                                if (!IsCounterFiltered(counterResultFilters, ObjectName, poSample, rc))
+                                                                if (!IsCounterFiltered(counterResultFilters, ObjectName, poSample, requestedCounterNames))
                                                                 {
-                                                                    string text3 = ObjectName + "|" + dateTime;
+                                                                    string key = ObjectName + "|" + dateTime;
                                                                     PerformanceObjectData performanceObjectData = null;
-                                                                    if (nameToInstance.ContainsKey(text3))
+                                                                    if (nameToInstance.ContainsKey(key))
                                                                     {
-                                                                        performanceObjectData = (PerformanceObjectData)nameToInstance[text3];
+                                                                        performanceObjectData = (PerformanceObjectData)nameToInstance[key];
                                                                     }
                                                                     else
                                                                     {
                                                                         performanceObjectData = new PerformanceObjectData(ObjectName, dateTime);
-                                                                        nameToInstance.Add(text3, performanceObjectData);
+                                                                        nameToInstance.Add(key, performanceObjectData);
                                                                     }
                                                                     performanceObjectData.PerformanceObjectSamples.Add(poSample);
                                                                 }
@@ -205,7 +205,6 @@ namespace RALMEDEX.PerformanceSentryProxy
                 if (null != values)
                 {
                     double? val;
-                    val = null;
                     for (int i = 0; i < Objects.Count; i++)
                     {
                         if (Objects[i] != null && Objects[i].Name == ObjectName)
