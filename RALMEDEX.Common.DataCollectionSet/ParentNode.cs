@@ -11,7 +11,7 @@ namespace RALMEDEX.Common.DataCollectionSet
     {
         public Nodes _ChildNodes;
 
-        public ParentNode(string name, string version = "Unknown")
+        public ParentNode(string name, string version = UnknownCollectorVersion)
             : base(name, version)
         {
             _ChildNodes = new Nodes();

@@ -83,11 +83,11 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     if (ServerType == 0x80000000)  // Add all domains as parents
                     {
                         Logger.LogLine("GetNetworkNodes added parent " + ce[ServerID].Name);
-                        NetworkNodeCollection.Add(new ParentNode(ce[ServerID].Name,"Unknown"));
+                        NetworkNodeCollection.Add(new ParentNode(ce[ServerID].Name, Node.UnknownCollectorVersion));
                     }
                     else
                     {
-                        NetworkNodeCollection.Add(new Node(ce[ServerID].Name, "Unknown"));
+                        NetworkNodeCollection.Add(new Node(ce[ServerID].Name, Node.UnknownCollectorVersion));
                     }
                 }
             }
