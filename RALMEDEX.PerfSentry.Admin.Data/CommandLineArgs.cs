@@ -107,7 +107,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                 // are the same.
                 if (args[i].ToUpper().CompareTo("-ADDALERTS") == 0)
                 {
-                    EnableAlerts = true;;
+                    EnableAlerts = true;
                 }
                 else if (args[i].ToUpper().CompareTo("-OUTPUTPATH") == 0)
                 {

@@ -92,13 +92,13 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
                 // The retired objects are handed to the OLE DB loader here, so they must be loaded
                 // before this line.
-                DataCollectionSetOleDBDataSource dcsSoleDB = new DataCollectionSetOleDBDataSource(connstring,retiredObjects,true);
+                DataCollectionSetOleDBDataSource oleDbDataSource = new DataCollectionSetOleDBDataSource(connstring,retiredObjects,true);
 
-                DataCollectionSets dcss = dcsSoleDB.DataCollectionSetCollection;
+                DataCollectionSets dcss = oleDbDataSource.DataCollectionSetCollection;
 
                 // Filters are loaded from the helper's id and name maps before the templates are
                 // overridden below.
-                dcsSoleDB.LoadFilters(this.MigrationHelper.FilterTemplatesById, this.MigrationHelper.FilterTemplatesByName);
+                oleDbDataSource.LoadFilters(this.MigrationHelper.FilterTemplatesById, this.MigrationHelper.FilterTemplatesByName);
 
 
                 // Every set gets the same DefaultFilterTemplates instance, so changing one set's
@@ -272,7 +272,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                 }
 
                 //Add the master dcs to the list
-                dcss.Add(dcsSoleDB.MasterDataCollectionSet);
+                dcss.Add(oleDbDataSource.MasterDataCollectionSet);
 
 
 

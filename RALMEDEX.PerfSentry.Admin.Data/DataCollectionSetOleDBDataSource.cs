@@ -104,19 +104,17 @@ namespace RALMEDEX.PerfSentry.Admin.Data
             string sql = "SELECT * FROM DCSNAMES ORDER BY DATACOLLECTIONSETNAME";
 
             DataSet ds = new DataSet();
-            OleDbConnection marconn = null;
-
-            marconn = new OleDbConnection(Connection);
-            OleDbCommand olecmd = new OleDbCommand(sql, marconn);
-            OleDbDataAdapter myoe = new OleDbDataAdapter(olecmd);
-            marconn.Open();
+            OleDbConnection connection = new OleDbConnection(Connection);
+            OleDbCommand command = new OleDbCommand(sql, connection);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(command);
+            connection.Open();
             try
             {
-                myoe.Fill(ds, "DCSNAMES");
+                adapter.Fill(ds, "DCSNAMES");
             }
             finally
             {
-                marconn.Close();
+                connection.Close();
             }
             DataRowCollection theDataRows = ds.Tables["DCSNAMES"].Rows;
             foreach (DataRow DRow in theDataRows)
@@ -437,7 +435,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     char[] Delimiters = new char[2];
                     // Entries may be separated by either a NUL character or a comma. Empty pieces
                     // from separators next to each other are skipped.
-                    Delimiters[0] = (char)0x00;
+                    Delimiters[0] = '\0';
                     Delimiters[1] = ',';
                     string[] Registry = ((string)DRow["ReportRegistryInfo"]).Split(Delimiters);
                     for (int i = 0; i < Registry.Length; i++)
@@ -497,10 +495,10 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
             DataSet ds = new DataSet("Filters");
 
-            OleDbConnection marconn = new OleDbConnection(Connection);
-            OleDbDataAdapter myoe = new OleDbDataAdapter(sql, marconn);
+            OleDbConnection connection = new OleDbConnection(Connection);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(sql, connection);
 
-            myoe.Fill(ds, "Filters");
+            adapter.Fill(ds, "Filters");
             // Each call writes the result set with its schema to a file in the current working
             // directory, and overwrites the file from the previous call.
             ds.WriteXml("FiltersSchema.log", XmlWriteMode.WriteSchema);
@@ -722,9 +720,9 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     catch (FormatException exc)
                     {
                         if (P.Length > 0) P += ',';
-                        if (Split[i][0] != (char)34) P += (char)34;
+                        if (Split[i][0] != '"') P += '"';
                         P += Split[i];
-                        if (Split[i][0] != (char)34) P += (char)34;
+                        if (Split[i][0] != '"') P += '"';
                         Logger.LogLine("ProcessParameter " + DRow.ToString() + " throws " + exc.Message);
                     }
                 }
@@ -758,10 +756,10 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
             DataSet ds = new DataSet("Counters");
 
-            OleDbConnection marconn = new OleDbConnection(Connection);
-            OleDbDataAdapter myoe = new OleDbDataAdapter(sql, marconn);
+            OleDbConnection connection = new OleDbConnection(Connection);
+            OleDbDataAdapter adapter = new OleDbDataAdapter(sql, connection);
 
-            myoe.Fill(ds, "Counters");
+            adapter.Fill(ds, "Counters");
             ds.WriteXml("CountersSchema.log", XmlWriteMode.WriteSchema);
 
             DataCollectionSet theDataCollectionSet = null;
@@ -865,10 +863,10 @@ namespace RALMEDEX.PerfSentry.Admin.Data
 
             DataSet ds = new DataSet("ServerNames");
 
-            OleDbConnection marconn = new OleDbConnection(Connection);
+            OleDbConnection connection = new OleDbConnection(Connection);
 
-            OleDbDataAdapter myoe = new OleDbDataAdapter(sql, marconn);
-            myoe.Fill(ds, "ServerNames");
+            OleDbDataAdapter adapter = new OleDbDataAdapter(sql, connection);
+            adapter.Fill(ds, "ServerNames");
             ds.WriteXml("ServerNameSchema.log", XmlWriteMode.WriteSchema);
 
             string CurrentDataCollectionSetName = "";
