@@ -45,8 +45,7 @@ namespace RALMEDEX.Common.DataCollectionSet
 
             try
             {
-                AlertFile a = (AlertFile)deserializer.Deserialize(xmlReader);
-                return a;
+                return (AlertFile)deserializer.Deserialize(xmlReader);
             }
             finally
             {

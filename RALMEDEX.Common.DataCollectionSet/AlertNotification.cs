@@ -91,10 +91,7 @@ namespace RALMEDEX.Common.DataCollectionSet
         {
             get
             {
-                bool b = false;
-                b = _AlertSeverities.Contains(Alert.SeverityType.Information);
-
-                return b;
+                return _AlertSeverities.Contains(Alert.SeverityType.Information);
             }
             set
             {

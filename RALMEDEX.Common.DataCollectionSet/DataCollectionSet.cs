@@ -356,18 +356,14 @@ namespace RALMEDEX.Common.DataCollectionSet
      /// </summary>
      public static string BuildFullPath(string DirectoryName, string DataCollectionSetName, string FileExtension)
      {
-
-         string Path = "";
          string FileName = DataCollectionSetName + "." + FileExtension;
          // Each invalid character is removed wherever it occurs, including inside the extension,
          // so two different names can produce the same file name.
-         foreach (char c in System.IO.Path.GetInvalidFileNameChars())
+         foreach (char c in Path.GetInvalidFileNameChars())
          {
-            string s = new string(c, 1);
-            FileName = FileName.Replace(s, "");
+            FileName = FileName.Replace(c.ToString(), "");
          }
-         Path = System.IO.Path.Combine(DirectoryName, FileName);
-         return Path;
+         return Path.Combine(DirectoryName, FileName);
      }
 
       /// <summary>

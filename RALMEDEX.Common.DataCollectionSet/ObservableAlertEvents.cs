@@ -41,7 +41,7 @@ namespace RALMEDEX.Common.DataCollectionSet
 
                     for (int x = 0; x < this.Count; x++)
                     {
-                        AlertEvent a = (AlertEvent)this[x];
+                        AlertEvent a = this[x];
                         int y = (int)(a.Severity);
                         counts[y]++;
                     }
