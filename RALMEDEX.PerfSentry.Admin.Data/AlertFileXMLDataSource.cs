@@ -36,7 +36,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
         /// </summary>
         public ObservableAlertFiles LoadFromDirectory(string PathName, string FilePattern)
         {
-            ObservableAlertFiles dss = new ObservableAlertFiles();
+            ObservableAlertFiles alertFiles = new ObservableAlertFiles();
             try
             {
                 DirectoryInfo di = new DirectoryInfo(PathName);
@@ -50,10 +50,10 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                     try
                     {
                         // A file that fails to load is logged and skipped; the others still load.
-                        AlertFile MyDataCollectionSet = AlertFile.Load(fi.FullName);
-                        if (MyDataCollectionSet != null)
+                        AlertFile alertFile = AlertFile.Load(fi.FullName);
+                        if (alertFile != null)
                         {
-                            dss.Add(MyDataCollectionSet);
+                            alertFiles.Add(alertFile);
                         }
                     }
                     catch (Exception ex)
@@ -68,7 +68,7 @@ namespace RALMEDEX.PerfSentry.Admin.Data
                 // collection.
                 Logger.LogLine(ex.Message);
             }
-            return dss;
+            return alertFiles;
         }
 
         #endregion Load/Save
