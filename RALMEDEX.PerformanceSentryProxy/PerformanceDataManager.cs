@@ -71,18 +71,18 @@ namespace RALMEDEX.PerformanceSentryProxy
                             {
                                 Logger.LogLine("Could not load index file for " + file.Name + ". Skipping this file\r\n");
                             }
-                            int gmTime = SMFFileParser.GetGMTOffset(file);
-                            if (gmTime == -1)
+                            int gmtOffset = SMFFileParser.GetGMTOffset(file);
+                            if (gmtOffset == -1)
                             {
                                 Logger.LogLine("Could not find GMTOffset for "+ file.Name + ".  Skipping this file\r\n");
                                 continue;
                             }
-                            long startPosition = indexFile.GetNearestPosition(startTime, gmTime, true);
+                            long startPosition = indexFile.GetNearestPosition(startTime, gmtOffset, true);
                             if (startPosition == -1)
                             {
                                 continue;
                             }
-                            long endPosition = indexFile.GetNearestPosition(endTime, gmTime, false);
+                            long endPosition = indexFile.GetNearestPosition(endTime, gmtOffset, false);
                             if (endPosition == -1)
                             {
                                 endPosition = current.Length - 1;
@@ -105,7 +105,7 @@ namespace RALMEDEX.PerformanceSentryProxy
                                             string ObjectName = "";
                                             string instanceName = "";
                                             DateTime dateTime = DateTime.Now;
-                                            if (!SMFFileParser.ParseRecord(text, ref ObjectName, ref instanceName, ref dateTime, gmTime))
+                                            if (!SMFFileParser.ParseRecord(text, ref ObjectName, ref instanceName, ref dateTime, gmtOffset))
                                             {
                                                 text = "";
                                             }
